@@ -24,6 +24,31 @@ namespace BusinessObjects.Enterprise.ZipLib
 
 		private ZipFile m_parent;
 
+		/// <summary>
+		/// An entry to write with ZipOutputStream.PutNextEntry. It holds no native position.
+		/// </summary>
+		public ZipEntry(string name)
+		{
+			m_EntryName = name;
+		}
+
+		/// <summary>
+		/// The archive's current entry, as unzLocateFile left it. Its position comes from the native
+		/// allocator, as ReleaseFilePos requires.
+		/// </summary>
+		internal unsafe ZipEntry(ZipFile parent, void* zipHandle, string name)
+		{
+			m_parent = parent;
+			m_zipHandle = zipHandle;
+			m_EntryName = name;
+			m_filePos = (unz_file_pos_s*)NativeMethods.@new((ulong)sizeof(unz_file_pos_s));
+			NativeMethods.unzGetFilePos(zipHandle, m_filePos);
+			unz_file_info_s info;
+			NativeMethods.unzGetCurrentFileInfo(zipHandle, &info, null, 0, null, 0, null, 0);
+			m_compressedSize = (long)info.compressed_size;
+			m_fullSize = (long)info.uncompressed_size;
+		}
+
 		public long Size
 		{
 			get
@@ -53,6 +78,14 @@ namespace BusinessObjects.Enterprise.ZipLib
 		private unsafe void ReleaseFilePos()
 		{
 			NativeMethods.delete((void*)m_filePos);
+		}
+
+		/// <summary>
+		/// Makes this entry the archive's current one again, even after other entries were found.
+		/// </summary>
+		internal unsafe void moveZipToPos()
+		{
+			NativeMethods.unzGoToFilePos(m_zipHandle, m_filePos);
 		}
 
 		internal unsafe void* getZipHandle()

@@ -16,7 +16,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 		{
 			//-----convert the string from .net string to Win32 string---------
 			IntPtr bufFileName = Marshal.StringToHGlobalAnsi(fileName);
-			unZipHandle = Module1.unzOpen((sbyte*)(long)bufFileName);
+			unZipHandle = NativeMethods.unzOpen((sbyte*)(long)bufFileName);
 			Marshal.FreeHGlobal(bufFileName);
 			//-----------------------------------------------------------------
 			
@@ -26,6 +26,22 @@ namespace BusinessObjects.Enterprise.ZipLib
 			{
 				throw new FileNotFoundException(fileName+" not found");
 			}
+		}
+
+		/// <summary>
+		/// Finds an entry by name, with the platform's default case sensitivity. Returns null when
+		/// the archive holds no such entry.
+		/// </summary>
+		public unsafe ZipEntry GetEntry(string name)
+		{
+			IntPtr bufName = Marshal.StringToHGlobalAnsi(name);
+			int result = NativeMethods.unzLocateFile(unZipHandle, (sbyte*)(long)bufName, 0);
+			Marshal.FreeHGlobal(bufName);
+			if (result!=0)
+			{
+				return null;
+			}
+			return new ZipEntry(this, unZipHandle, name);
 		}
 
 		public Stream GetInputStream(ZipEntry entry)
@@ -42,7 +58,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 				void* pTemp = unZipHandle;
 				if (pTemp!=null)
 				{
-					Module1.unzClose(pTemp);
+					NativeMethods.unzClose(pTemp);
 				}
 				unZipHandle = null;
 			}
@@ -56,7 +72,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 				void* pTemp = unZipHandle;
 				if (pTemp!=null)
 				{
-					Module1.unzClose(pTemp);
+					NativeMethods.unzClose(pTemp);
 				}
 				// Clearing the handle stops a repeated Dispose from calling unzClose again.
 				unZipHandle = null;

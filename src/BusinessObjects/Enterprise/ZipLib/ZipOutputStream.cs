@@ -32,7 +32,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 				
 				//-----convert the string from .net string to Win32 string---------
 				IntPtr bufFileName = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(fileName);
-				m_zipHandle = Module1.zipOpen((sbyte*)(long)bufFileName, 0);
+				m_zipHandle = NativeMethods.zipOpen((sbyte*)(long)bufFileName, 0);
 				System.Runtime.InteropServices.Marshal.FreeHGlobal(bufFileName);
 				//-----------------------------------------------------------------
 			
@@ -105,11 +105,11 @@ namespace BusinessObjects.Enterprise.ZipLib
 			{
 				if (m_CurrentBuffer!=null)
 				{
-					Module1.delete(m_CurrentBuffer);
+					NativeMethods.delete(m_CurrentBuffer);
 				}
 				
 				m_CurrentBufferSize = count;
-				m_CurrentBuffer = (sbyte*)Module1.@new(((System.UInt64)count));
+				m_CurrentBuffer = (sbyte*)NativeMethods.@new(((System.UInt64)count));
 				
 			}
 			
@@ -125,7 +125,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 			// zipWriteInFileInZip takes a native pointer, so the managed bytes are copied into the
 			// native buffer first.
 			Marshal.Copy(buffer, offset, vbuf2, count);
-			Module1.zipWriteInFileInZip(m_zipHandle, vbuf, ((System.UInt32)count));
+			NativeMethods.zipWriteInFileInZip(m_zipHandle, vbuf, ((System.UInt32)count));
 		}
 
 		public override int Read(byte[] buffer, int offset, int count)
@@ -147,13 +147,14 @@ namespace BusinessObjects.Enterprise.ZipLib
 			//------Get native copies of managed strings---------
 			IntPtr nativeEntryName = Marshal.StringToHGlobalAnsi(strEntryName);
 			//---------------------------------------------------
-			int resultInt = Module1.zipOpenNewFileInZip(m_zipHandle, (sbyte*)(long)nativeEntryName,
+			int resultInt = NativeMethods.zipOpenNewFileInZip(m_zipHandle, (sbyte*)(long)nativeEntryName,
 				null, null, 0, null, 0, null, 8, m_level);
 			
 			if (resultInt!=0)
 			{
 				throw new ZipException(strEntryName,ZipException.Reason.rUnableToAddEntry);
 			}
+			m_subFileOpened = true;
 			Marshal.FreeHGlobal(nativeEntryName);
 		}
 
@@ -180,14 +181,14 @@ namespace BusinessObjects.Enterprise.ZipLib
 				sbyte * pTemp = m_CurrentBuffer;
 				if (pTemp!=null)
 				{
-					Module1.delete(pTemp);
+					NativeMethods.delete(pTemp);
 					m_CurrentBuffer = null;
 					m_CurrentBufferSize = 0;
 				}
 				
 				// The open entry is closed before the archive itself.
 				InternalSubClose();
-				Module1.zipClose(m_zipHandle, null);
+				NativeMethods.zipClose(m_zipHandle, null);
                 m_zipHandle = null;
 			}
 			m_closed = true;
@@ -200,7 +201,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 				void* pTemp = m_zipHandle;
 				if (pTemp!=null)
 				{
-					Module1.zipCloseFileInZip(pTemp);
+					NativeMethods.zipCloseFileInZip(pTemp);
 					m_subFileOpened = false;
 				}
 			}
