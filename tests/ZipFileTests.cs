@@ -39,6 +39,8 @@ namespace BusinessObjects.Enterprise.ZipLib.Tests
 					Assert.Equal(textCompressed, first.CompressedSize);
 					Assert.Equal(stored.Length, second.Size);
 					Assert.Equal(stored.Length, second.CompressedSize);
+					// A second Dispose, by the using block, must not free the position again.
+					first.Dispose();
 				}
 			}
 			finally

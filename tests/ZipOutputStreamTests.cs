@@ -28,6 +28,8 @@ namespace BusinessObjects.Enterprise.ZipLib.Tests
 					zip.PutNextEntry(new ZipEntry("dir/noise.bin"));
 					zip.Write(noise, 0, noise.Length);
 					zip.CloseEntry();
+					// The entry is closed, so this write must not reach it.
+					zip.Write(noise, 0, 10);
 				}
 
 				using (ZipArchive archive = new ZipArchive(File.OpenRead(path)))

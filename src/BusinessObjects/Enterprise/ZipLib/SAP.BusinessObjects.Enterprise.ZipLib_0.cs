@@ -73,11 +73,13 @@ namespace BusinessObjects.Enterprise.ZipLib
 		}
 
 		/// <summary>
-		/// m_filePos is freed with delete, so it must have come from the native allocator.
+		/// m_filePos is freed with delete, so it must have come from the native allocator. Clearing it
+		/// makes a repeated Dispose free nothing.
 		/// </summary>
 		private unsafe void ReleaseFilePos()
 		{
 			NativeMethods.delete((void*)m_filePos);
+			m_filePos = null;
 		}
 
 		/// <summary>

@@ -149,13 +149,13 @@ namespace BusinessObjects.Enterprise.ZipLib
 			//---------------------------------------------------
 			int resultInt = NativeMethods.zipOpenNewFileInZip(m_zipHandle, (sbyte*)(long)nativeEntryName,
 				null, null, 0, null, 0, null, 8, m_level);
+			Marshal.FreeHGlobal(nativeEntryName);
 			
 			if (resultInt!=0)
 			{
 				throw new ZipException(strEntryName,ZipException.Reason.rUnableToAddEntry);
 			}
 			m_subFileOpened = true;
-			Marshal.FreeHGlobal(nativeEntryName);
 		}
 
 		public void CloseEntry()
