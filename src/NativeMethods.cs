@@ -13,35 +13,35 @@ internal static class NativeMethods
 	/// </summary>
 	[DllImport("libc.so.6", EntryPoint = "malloc", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* @new(ulong arg0);
+	public static extern unsafe void* @new(ulong size);
 
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int unzOpenCurrentFile(void* arg0);
+	public static extern unsafe int unzOpenCurrentFile(void* file);
 
 	[DllImport("libc.so.6", EntryPoint = "free", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void delete(void* arg0);
+	public static extern unsafe void delete(void* pointer);
 
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int unzCloseCurrentFile(void* arg0);
+	public static extern unsafe int unzCloseCurrentFile(void* file);
 
 	/// <summary>
-	/// Decompresses up to arg2 bytes of the current entry into arg1. It returns the byte count, 0
+	/// Decompresses up to length bytes of the current entry into buffer. It returns the byte count, 0
 	/// at the end of the entry, or a negative minizip error code.
 	/// </summary>
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int unzReadCurrentFile(void* arg0, void* arg1, uint arg2);
+	public static extern unsafe int unzReadCurrentFile(void* file, void* buffer, uint length);
 
 	/// <summary>
-	/// The name, extra-field and comment buffers are paired with their capacities in arg3, arg5 and
-	/// arg7. A null buffer with zero capacity skips that field.
+	/// The name, extra-field and comment buffers are paired with their capacities. A null buffer
+	/// with zero capacity skips that field.
 	/// </summary>
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int unzGetCurrentFileInfo(void* arg0, unz_file_info_s* arg1, sbyte* arg2, uint arg3, void* arg4, uint arg5, sbyte* arg6, uint arg7);
+	public static extern unsafe int unzGetCurrentFileInfo(void* file, unz_file_info_s* fileInfo, sbyte* fileName, uint fileNameBufferSize, void* extraField, uint extraFieldBufferSize, sbyte* comment, uint commentBufferSize);
 
 	/// <summary>
 	/// Repositions the archive on an entry recorded earlier by unzGetFilePos. The recorded position
@@ -49,56 +49,57 @@ internal static class NativeMethods
 	/// </summary>
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int unzGoToFilePos(void* arg0, unz_file_pos_s* arg1);
+	public static extern unsafe int unzGoToFilePos(void* file, unz_file_pos_s* filePos);
 
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int zipWriteInFileInZip(void* arg0, void* arg1, uint arg2);
+	public static extern unsafe int zipWriteInFileInZip(void* file, void* buffer, uint length);
 
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int zipCloseFileInZip(void* arg0);
+	public static extern unsafe int zipCloseFileInZip(void* file);
 
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int zipClose(void* arg0, sbyte* arg1);
+	public static extern unsafe int zipClose(void* file, sbyte* globalComment);
 
 	/// <summary>
-	/// In minizip, arg8 is the compression method and arg9 the compression level.
+	/// In minizip, method is the compression method and level the zlib compression level.
 	/// </summary>
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int zipOpenNewFileInZip(void* arg0, sbyte* arg1, zip_fileinfo* arg2, void* arg3, uint arg4, void* arg5, uint arg6, sbyte* arg7, int arg8, int arg9);
+	public static extern unsafe int zipOpenNewFileInZip(void* file, sbyte* fileName, zip_fileinfo* fileInfo, void* localExtraField, uint localExtraFieldSize, void* globalExtraField, uint globalExtraFieldSize, sbyte* comment, int method, int level);
 
 	/// <summary>
-	/// arg1 is the minizip append mode. A null return means the archive could not be created or
+	/// append is the minizip append mode. A null return means the archive could not be created or
 	/// opened.
 	/// </summary>
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* zipOpen(sbyte* arg0, int arg1);
+	public static extern unsafe void* zipOpen(sbyte* pathName, int append);
 
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int unzGetFilePos(void* arg0, unz_file_pos_s* arg1);
+	public static extern unsafe int unzGetFilePos(void* file, unz_file_pos_s* filePos);
 
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int unzClose(void* arg0);
+	public static extern unsafe int unzClose(void* file);
 
 	/// <summary>
 	/// Returns null when the file is missing or is not a readable archive.
 	/// </summary>
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* unzOpen(sbyte* arg0);
+	public static extern unsafe void* unzOpen(sbyte* path);
 
 	/// <summary>
-	/// arg2 selects case sensitivity for the name comparison.
+	/// caseSensitivity selects how names are compared: 1 case-sensitively, 2 not, and 0 as the
+	/// platform does.
 	/// </summary>
 	[DllImport("libminizip.so.1", ExactSpelling = true, SetLastError = true, CallingConvention = CallingConvention.Cdecl, PreserveSig = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int unzLocateFile(void* arg0, sbyte* arg1, int arg2);
+	public static extern unsafe int unzLocateFile(void* file, sbyte* fileName, int caseSensitivity);
 }
 
 // The fields of these structs are written by the native side only.
