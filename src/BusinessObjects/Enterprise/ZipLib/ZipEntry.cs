@@ -206,20 +206,16 @@ namespace BusinessObjects.Enterprise.ZipLib
 					NativeMethods.delete((void*)currentBuffer);
 				}
 				m_CurrentBufferSize = count;
-				sbyte* currentBuffer2 = (sbyte*)NativeMethods.@new((ulong)count);
-				m_CurrentBuffer = currentBuffer2;
+				m_CurrentBuffer = (sbyte*)NativeMethods.@new((ulong)count);
 			}
-			sbyte* currentBuffer3 = m_CurrentBuffer;
-			if (currentBuffer3 == null)
+			if (m_CurrentBuffer == null)
 			{
-				throw new ZipException((string)null, ZipException.Reason.rOutOfMemory);
+				throw new ZipException(null, ZipException.Reason.rOutOfMemory);
 			}
-			void* ptr = (void*)currentBuffer3;
 			// The bytes are decompressed into native memory first, then copied into the caller's
 			// array at offset.
-			int result = NativeMethods.unzReadCurrentFile(m_ZipEntry.getZipHandle(), ptr, (uint)count);
-			IntPtr destination = (IntPtr)ptr;
-			Marshal.Copy(destination, buffer, offset, result);
+			int result = NativeMethods.unzReadCurrentFile(m_ZipEntry.getZipHandle(), m_CurrentBuffer, (uint)count);
+			Marshal.Copy((IntPtr)m_CurrentBuffer, buffer, offset, result);
 			return result;
 		}
 

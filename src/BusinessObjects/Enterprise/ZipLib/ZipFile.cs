@@ -16,7 +16,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 		{
 			//-----convert the string from .net string to Win32 string---------
 			IntPtr bufFileName = Marshal.StringToHGlobalAnsi(fileName);
-			unZipHandle = NativeMethods.unzOpen((sbyte*)(long)bufFileName);
+			unZipHandle = NativeMethods.unzOpen((sbyte*)bufFileName);
 			Marshal.FreeHGlobal(bufFileName);
 			//-----------------------------------------------------------------
 			
@@ -35,7 +35,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 		public unsafe ZipEntry GetEntry(string name)
 		{
 			IntPtr bufName = Marshal.StringToHGlobalAnsi(name);
-			int result = NativeMethods.unzLocateFile(unZipHandle, (sbyte*)(long)bufName, 0);
+			int result = NativeMethods.unzLocateFile(unZipHandle, (sbyte*)bufName, 0);
 			Marshal.FreeHGlobal(bufName);
 			if (result!=0)
 			{

@@ -32,7 +32,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 				
 				//-----convert the string from .net string to Win32 string---------
 				IntPtr bufFileName = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(fileName);
-				m_zipHandle = NativeMethods.zipOpen((sbyte*)(long)bufFileName, 0);
+				m_zipHandle = NativeMethods.zipOpen((sbyte*)bufFileName, 0);
 				System.Runtime.InteropServices.Marshal.FreeHGlobal(bufFileName);
 				//-----------------------------------------------------------------
 			
@@ -119,13 +119,10 @@ namespace BusinessObjects.Enterprise.ZipLib
 				throw new ZipException(null,ZipException.Reason.rOutOfMemory);
 			}
 			
-			sbyte* buf = pTemp;
-            void* vbuf = buf;
-            IntPtr vbuf2 = (IntPtr)vbuf;
 			// zipWriteInFileInZip takes a native pointer, so the managed bytes are copied into the
 			// native buffer first.
-			Marshal.Copy(buffer, offset, vbuf2, count);
-			NativeMethods.zipWriteInFileInZip(m_zipHandle, vbuf, ((System.UInt32)count));
+			Marshal.Copy(buffer, offset, (IntPtr)pTemp, count);
+			NativeMethods.zipWriteInFileInZip(m_zipHandle, pTemp, ((System.UInt32)count));
 		}
 
 		public override int Read(byte[] buffer, int offset, int count)
@@ -147,7 +144,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 			//------Get native copies of managed strings---------
 			IntPtr nativeEntryName = Marshal.StringToHGlobalAnsi(strEntryName);
 			//---------------------------------------------------
-			int resultInt = NativeMethods.zipOpenNewFileInZip(m_zipHandle, (sbyte*)(long)nativeEntryName,
+			int resultInt = NativeMethods.zipOpenNewFileInZip(m_zipHandle, (sbyte*)nativeEntryName,
 				null, null, 0, null, 0, null, 8, m_level);
 			Marshal.FreeHGlobal(nativeEntryName);
 			
