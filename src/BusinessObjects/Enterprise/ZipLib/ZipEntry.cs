@@ -258,7 +258,7 @@ namespace BusinessObjects.Enterprise.ZipLib
 		/// </summary>
 		internal unsafe ZipDeflateStream(ZipEntry entry)
 		{
-			bool flag = false;
+			bool bSucceeded = false;
 			try
 			{
 				m_CurrentBuffer = null;
@@ -266,12 +266,12 @@ namespace BusinessObjects.Enterprise.ZipLib
 				m_ZipEntry = entry;
 				m_ZipFile = entry.getZipFile();
 				NativeMethods.unzOpenCurrentFile(entry.getZipHandle());
-				flag = true;
+				bSucceeded = true;
 			}
 			finally
 			{
 				// Reached only when an exception escaped before the entry was opened.
-				if (!flag)
+				if (!bSucceeded)
 				{
 					base.Dispose(true);
 				}

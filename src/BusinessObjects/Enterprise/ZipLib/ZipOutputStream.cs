@@ -204,9 +204,9 @@ namespace BusinessObjects.Enterprise.ZipLib
 			}
 		}
 
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposed)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing)
 		{
-			if (disposed)
+			if (disposing)
 			{
 				try
 				{
